@@ -1,0 +1,74 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
+using SA.Analytics.Google;
+
+using Heyzap;
+
+public class CGameOverMenu : MonoBehaviour
+{
+	public tk2dTextMesh scoreText;
+	public Text bestText;
+	public Text coinText;
+
+	public Image gameoverLabel;
+
+	public Sprite[] newRecImages;
+
+	public Sprite[] cn_newRecImages;
+
+	// Use this for initialization
+	void Start ()
+	{
+		Transform mtransform = this.transform.FindChild ("Base");
+		ROHelper.ScaleByScreenRatio (mtransform);
+
+		Transform mtransform1 = this.transform.FindChild ("GiftButtonLayer");
+		ROHelper.ScaleByScreenRatio (mtransform1);
+
+		ROHelper.PlaceByScreenRatio (mtransform.GetComponent<RectTransform> ());
+		ROHelper.PlaceByScreenRatio (mtransform1.GetComponent<RectTransform> ());
+	}
+
+
+	IEnumerator AnimateNewRecord ()
+	{
+		gameoverLabel.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (6, 907);
+
+		while (true) {
+			gameoverLabel.sprite = newRecImages [0];
+			yield return new WaitForSeconds (0.5f);
+			gameoverLabel.sprite = newRecImages [1];
+							
+			yield return new WaitForSeconds (0.5f);
+		}
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+	public void UpdateInfos ()
+	{
+		scoreText.text = string.Empty + CGameController.Instance ().gameScore + "M";
+		if (CLogicController.Instance.playerData.bestScore < CGameController.Instance ().gameScore) {
+			CLogicController.Instance.playerData.bestScore = CGameController.Instance ().gameScore;
+			if (SA_Singleton<UM_GameServiceManager>.instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
+
+				SA_Singleton<UM_GameServiceManager>.instance.SubmitScore ("best", (long)CGameController.Instance ().gameScore);
+			}
+			StartCoroutine (AnimateNewRecord ());
+
+		}
+
+		bestText.text = Lean.LeanLocalization.GetTranslationText("BEST") + "  " + CLogicController.Instance.playerData.bestScore;
+		coinText.text = string.Empty + CLogicController.Instance.playerData.coins;
+
+
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
+using SA.Analytics.Google;
+
+using Heyzap;
+using Lean;
+
+public class CLocalizedImage : Lean.LeanLocalizedBehaviour {
+	public Sprite localizedImageChinese;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	
+	public override void UpdateTranslation (LeanTranslation translation)
+	{
+		if (LeanLocalization.Instance != null)
+		{
+			if (LeanLocalization.Instance.CurrentLanguage == "Chinese")
+			{
+				if(this.GetComponent<Image>()  != null)
+				{
+					this.GetComponent<Image>().sprite = localizedImageChinese;
+				}
+				
+				if(this.GetComponent<SpriteRenderer>()  != null)
+				{
+					this.GetComponent<SpriteRenderer>().sprite = localizedImageChinese;
+				}
+			}
+			
+		}
+	}
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CBlockWordEffect : MonoBehaviour 
+{
+    public void DestorySelf()
+    {
+        Destroy(gameObject);
+    }
+}

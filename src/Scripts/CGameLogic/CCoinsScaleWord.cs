@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public partial class CCoinsScaleWord : MonoBehaviour 
+{
+
+	// Use this for initialization
+	void Start () 
+    {
+        StartCoroutine(StartAnime());
+	}
+}
