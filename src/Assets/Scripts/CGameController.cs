@@ -411,6 +411,7 @@ public partial class CGameController : MonoBehaviour {
 			ROHelper.PlayClipAtPoint((Resources.Load("lighting") as AudioClip), transform.position);
 
 			Instance().state = "willfly";
+			isFlyModeInSkill = true;
 			if (currentCheeseCount < 5) {
 				skillCreateMapCount = 1;
 			} else {

@@ -143,6 +143,11 @@ public class CLogicController : PersistentSingleton<CLogicController> {
         return Heyzap.HZIncentivizedAd.isAvailable();
     }
 
+    public int GetCoinsWithMultiplier(int coins) {
+        CSpecialSkills.SkillType skill = CSpecialSkills.getCurrentSkillType();
+        return coins * (skill == CSpecialSkills.SkillType.TRIPLE_COINS ? 3 : skill == CSpecialSkills.SkillType.DOUBLE_COINS ? 2 : 1);
+    }
+
     // Update is called once per frame
     void Update () {
         if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape) && !isExiting) {

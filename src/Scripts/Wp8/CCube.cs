@@ -229,6 +229,11 @@ public class CCube : MonoBehaviour{
 		helmet.GetComponent<Renderer>().sortingLayerName = "Foreground";
 	}
 
+	public void ToFlyMode(){
+		ShowSkillFlyMode();
+		CGameController.Instance().EnterFlyMode(true);
+	}
+
 	public void DismissFlyMode(){
 		if (currentSkillFlyModeEffect != null){
 			currentSkillFlyModeEffect.GetComponent<SpriteRenderer>().DOFade(0,0.3f);

@@ -19,6 +19,17 @@ public class CDeadLight : MonoBehaviour {
 	
 	public Transform waterPrefab;
 
+	public void StartLight(){
+		StartCoroutine(LightTimeline());
+	}
+
+	System.Collections.IEnumerator LightTimeline(){
+		yield return new WaitForSeconds(1.2f);
+		ew();
+		yield return new WaitForSeconds(0.3f);
+		ex();
+	}
+
 	void ew(){
 		CGameController.Instance().CreateWaterpollAtX(transform.position.x);
 	}
