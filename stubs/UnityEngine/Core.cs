@@ -71,7 +71,7 @@ namespace UnityEngine {
 		public bool CompareTag(string t) => tag == t;
 		public static GameObject Find(string name) {
 			var p = name.TrimStart('/').Split('/');
-			return p.Length > 1 ? Transform.Path(World.roots.Select(g => g.transform), p, 0, true)?.go : World.All().FirstOrDefault(g => g.name == name);
+			return p.Length > 1 ? (name.StartsWith("/") ? Transform.Path(World.roots.Select(g => g.transform), p, 0, true)?.go : World.All().Select(g => Transform.Path(new[] { g.transform }, p, 0, true)).FirstOrDefault(t => t != null)?.go) : World.All().FirstOrDefault(g => g.name == name);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) => World.All().FirstOrDefault(g => g.tag == tag);
 	}

@@ -160,11 +160,11 @@ namespace UnityEngine {
 				comps.RemoveAll(c => c.dead);
 				foreach (var c in routines.Where(c => c.owner.dead).ToArray()) c.Stop();
 				doomed.RemoveAll(d => d.o.dead);
-				scene = index; building = true;
+				var kept = new HashSet<Component>(comps); scene = index; building = true;
 				try { scenes[index].build(); } finally { building = false; }
 				WakeAll(comps);
 				Reap();
-				Each("OnLevelWasLoaded", m => true, index);
+				Each("OnLevelWasLoaded", m => kept.Contains(m), index); // to what was there before the load
 				if (loadingOp != null) { loadingOp.isDone = true; loadingOp.progress = 1; loadingOp = null; }
 			} finally { loading = false; }
 			if (pending >= 0) Load(pending);
