@@ -106,7 +106,7 @@ namespace PenguinRun.Example {
 		static Transform Down(Transform t, string[] p, int i) {
 			if (!Is(t, p[i])) return null;
 			if (i == p.Length - 1) return t;
-			foreach (var k in Kids(t)) { var r = Down(k, p, i + 1); if (r) return r; }
+			foreach (var k in Kids(t).OrderBy(k => !k.gameObject.activeInHierarchy)) { var r = Down(k, p, i + 1); if (r) return r; }
 			return null;
 		}
 		public static Transform Find(string path) {
