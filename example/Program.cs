@@ -55,7 +55,11 @@ namespace PenguinRun.Example {
 				break;
 			case "send":
 				var t = Find(arg);
-				if (a[2] == "click") t.GetComponent<Button>().onClick.Invoke();
+				if (a[2] == "click") {
+					var b = t.GetComponent<Button>();
+					if (!t.gameObject.activeInHierarchy || !b.interactable) throw new InvalidOperationException(arg + " can't be clicked: " + (b.interactable ? "not shown" : "not interactable"));
+					b.onClick.Invoke();
+				}
 				else t.gameObject.SendMessage(a[2], a.Length > 3 ? Arg(string.Join(" ", a.Skip(3))) : null);
 				break;
 			case "touch": EngineHost.Contact(Cube().gameObject, Find(arg).gameObject); break;

@@ -152,7 +152,7 @@ namespace PenguinRun.Tests {
 
 		[Fact]
 		public void PricesLocksSelectionAndBuyingAreSaved() {
-			Launch();
+			LaunchAgain();
 			Data.coins = 250;
 			Click("UI/StartPage/ShopButton");
 			Show(0); Sees("Cube", "SELECTED");
@@ -186,7 +186,7 @@ namespace PenguinRun.Tests {
 
 		[Fact]
 		public void TheUnpaidStoreAnswersBuyFailedAndChangesNothing() {
-			Launch();
+			LaunchAgain();
 			Click("UI/StartPage/ShopButton");
 			Send("UI/ShopPage", "REC_ScrollRectChangeToIndex", 18); // Alien, $0.99
 			foreach (var b in new[] { "Coins1000Button", "Coins2500Button", "NoAdsButton", "BuyButton" }) {
@@ -204,7 +204,7 @@ namespace PenguinRun.Tests {
 		[Fact]
 		public void RestoreIsSilentAndUnlocksWhatWasPaid() {
 			try {
-				Launch();
+				LaunchAgain();
 				Click("UI/StartPage/ShopButton");
 				Send("UI/ShopPage", "RestoreButtonTapped");
 				Frames(1);
