@@ -14,14 +14,13 @@ namespace PenguinRun.Example {
 		void Update() { if ((seconds -= Time.deltaTime) <= 0) Destroy(gameObject); }
 	}
 
-	// A prefab button's inspector wiring: kept by Instantiate (target is remapped to the copy's component).
+	// A button's inspector wiring: serialized, so Instantiate keeps it (target is remapped to the copy's component).
 	public class OnClickSends : MonoBehaviour {
 		public Component target; public string method;
 		void Awake() { GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method)); }
 	}
 
 	public static class Scenes {
-		static void Wire(Transform b, Component target, string method) { var w = b.gameObject.AddComponent<OnClickSends>(); w.target = target; w.method = method; }
 		public const int JumpLayer = 8, WallLayer = 10;
 		public static readonly string[] EasyLevels = { "lv6", "lv7", "lv9", "lv10", "n1", "n2", "n3", "n4", "n5" };
 		public static readonly string[] Levels = ("lv4m lv5m lv8 lv11 lv12 lv13 lv14 lv15 lv16 lv17 lv18m lv19 lv20 lv21-4 lv22-3 lv23-4 lv24-4 lv25-4 lv26-3 lv27-4 lv28-4 lv29-4 lv30-4 "
@@ -74,10 +73,10 @@ namespace PenguinRun.Example {
 			t.gameObject.SetActive(active);
 			return t;
 		}
-		// A button; in the scene its click calls target's method, as the inspector wires it.
+		// A button whose click calls target's method, as the inspector wires it (kept when a prefab is copied).
 		static Button Btn(string name, Transform parent, Component target = null, string method = null, string label = null) {
 			var b = UI<Image>(name, parent).gameObject.AddComponent<Button>();
-			if (target) b.onClick.AddListener(() => target.SendMessage(method));
+			if (target) { var w = b.gameObject.AddComponent<OnClickSends>(); w.target = target; w.method = method; }
 			if (label != null) Txt("Text", b.transform, label);
 			return b;
 		}
@@ -216,8 +215,8 @@ namespace PenguinRun.Example {
 			Txt("coincountnumber", gc, "");
 			var gp = UIPf("GiftPage").transform;
 			var page = gp.gameObject.AddComponent<CGiftPage>();
-			page.gift = Btn("Gift", gp).transform; Wire(page.gift, page, "GiftTapped");
-			page.closeButton = Btn("CloseButton", gp).transform; Wire(page.closeButton, page, "CloseButtonTapped");
+			page.gift = Btn("Gift", gp, page, "GiftTapped").transform;
+			page.closeButton = Btn("CloseButton", gp, page, "CloseButtonTapped").transform;
 			page.getCoinsText = Txt("GetCoinsText", gp, "", 0, 200).transform;
 			page.RewardPagePrefab = rp; page.coinsPrefab = gc;
 

@@ -71,7 +71,8 @@ namespace UnityEngine {
 		public bool CompareTag(string t) => tag == t;
 		public static GameObject Find(string name) {
 			var p = name.TrimStart('/').Split('/');
-			return p.Length > 1 ? (name.StartsWith("/") ? Transform.Path(World.roots.Select(g => g.transform), p, 0, true)?.go : World.All().Select(g => Transform.Path(new[] { g.transform }, p, 0, true)).FirstOrDefault(t => t != null)?.go) : World.All().FirstOrDefault(g => g.name == name);
+			if (p.Length == 1) return World.All().FirstOrDefault(g => g.name == name);
+			return Transform.Path((name.StartsWith("/") ? World.roots : World.All()).Select(g => g.transform), p, 0, true)?.go; // "a/b": below any object, "/a/b": from a root
 		}
 		public static GameObject FindGameObjectWithTag(string tag) => World.All().FirstOrDefault(g => g.tag == tag);
 	}

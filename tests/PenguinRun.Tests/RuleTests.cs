@@ -60,6 +60,7 @@ namespace PenguinRun.Tests {
 		// the ad stand-in has no video ready: its one ad shown without a listener
 		static void NoVideo() { HZIncentivizedAd.setDisplayListener(null); HZIncentivizedAd.show(); }
 		static void Pays(int price) { int was = Data.coins; Click(Buy); Assert.Equal(was - price, Data.coins); }
+		void DiesToGameOver() { Die(); Frames(40); Assert.False(Shown(Relife)); Assert.True(Shown(Over)); }
 		void Revived() { Frames(60); Assert.Equal("game", Game.state); Assert.True(Game.cube.gameObject.activeInHierarchy); Assert.False(Shown(Relife)); }
 
 		[Fact]
@@ -76,10 +77,7 @@ namespace PenguinRun.Tests {
 			Click("UI/ConfirmWindow/OkButton");
 			Click("UI/RelifeMenu/VideoContinueButton");
 			Revived();
-			Die();
-			Frames(40);
-			Assert.False(Shown(Relife));
-			Assert.True(Shown(Over));
+			DiesToGameOver();
 		}
 
 		[Fact]
@@ -88,10 +86,7 @@ namespace PenguinRun.Tests {
 			StartRun();
 			Data.coins = 99;
 			NoVideo();
-			Die();
-			Frames(40);
-			Assert.False(Shown(Relife));
-			Assert.True(Shown(Over));
+			DiesToGameOver();
 		}
 
 		[Fact]
@@ -107,10 +102,7 @@ namespace PenguinRun.Tests {
 				Pays(100);
 				Revived();
 			}
-			Die();
-			Frames(40);
-			Assert.False(Shown(Relife));
-			Assert.True(Shown(Over));
+			DiesToGameOver();
 		}
 
 		[Fact]
