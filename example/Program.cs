@@ -56,9 +56,9 @@ namespace PenguinRun.Example {
 			case "send":
 				var t = Find(arg);
 				if (a[2] == "click") {
-					var b = t.GetComponent<Button>();
-					if (!t.gameObject.activeInHierarchy || !b.interactable) throw new InvalidOperationException(arg + " can't be clicked: " + (b.interactable ? "not shown" : "not interactable"));
-					b.onClick.Invoke();
+					string why = CantTap(t);
+					if (why != null) throw new InvalidOperationException(arg + " can't be clicked: " + why);
+					t.GetComponent<Button>().onClick.Invoke();
 				}
 				else t.gameObject.SendMessage(a[2], a.Length > 3 ? Arg(string.Join(" ", a.Skip(3))) : null);
 				break;
@@ -113,6 +113,15 @@ namespace PenguinRun.Example {
 			foreach (var k in Kids(t).OrderBy(k => !k.gameObject.activeInHierarchy)) { var r = Down(k, p, i + 1); if (r) return r; }
 			return null;
 		}
+		// A tap reaches a shown, interactable button on a canvas that has a GraphicRaycaster (the nearest canvas above it, as Unity's event system
+		// looks); null when it does, else why not.
+		public static string CantTap(Transform t) {
+			if (!t.gameObject.activeInHierarchy) return "not shown";
+			if (!t.GetComponent<Button>().interactable) return "not interactable";
+			for (var p = t; p; p = p.parent) if (p.GetComponent<Canvas>()) return p.GetComponent<GraphicRaycaster>() ? null : "its canvas " + p.name + " has no GraphicRaycaster";
+			return "on no canvas";
+		}
+
 		public static Transform Find(string path) {
 			var p = path.Trim('/').Split('/');
 			var found = All(null).Select(t => Down(t, p, 0)).Where(t => t).ToList();

@@ -343,7 +343,7 @@ namespace PenguinRun.Example {
 			// the UI
 			var uiGo = Go("UI", null, 0, 0, true);
 			((RectTransform)uiGo.transform).sizeDelta = new Vector2(640, 1136);
-			uiGo.AddComponent<Canvas>(); uiGo.AddComponent<CanvasScaler>();
+			uiGo.AddComponent<Canvas>(); uiGo.AddComponent<GraphicRaycaster>(); uiGo.AddComponent<CanvasScaler>();
 			var ui = uiGo.AddComponent<CUIController>();
 			var am = uiGo.AddComponent<CAudioManager>();
 			foreach (var f in typeof(CAudioManager).GetFields()) if (f.FieldType == typeof(AudioClip)) f.SetValue(am, new AudioClip(f.Name));
@@ -480,7 +480,7 @@ namespace PenguinRun.Example {
 
 		static void Shop(Transform u, CUIController ui) {
 			var sh = Panel("ShopPage", u, false);
-			sh.gameObject.AddComponent<Canvas>();
+			sh.gameObject.AddComponent<Canvas>(); sh.gameObject.AddComponent<GraphicRaycaster>();
 			var shop = sh.gameObject.AddComponent<CShopPage>();
 			ui.shopPage = sh; ui.shopPageScript = shop;
 			var cn = UI<tk2dTextMesh>("CoinsNum", sh, 250, 500);

@@ -72,6 +72,9 @@ namespace UnityEngine.UI
 		public RectTransform content;
 	}
 
+	// Unity's event system taps only the graphics of a canvas that has one
+	public class GraphicRaycaster : MonoBehaviour { }
+
 	public class CanvasScaler : MonoBehaviour
 	{
 		public float scaleFactor = 1;

@@ -52,11 +52,11 @@ namespace PenguinRun.Tests {
 		protected static Transform Find(string path) { return Program.Find(path); }
 		protected static bool Shown(string path) { return Find(path).gameObject.activeInHierarchy; }
 		protected static string Text(string path) { return Find(path).GetComponent<Text>().text; }
-		// A player's tap: only on a shown, interactable button.
+		// A player's tap: only on a shown, interactable button whose canvas takes taps.
 		protected static void Click(string path) {
-			var b = Find(path).GetComponent<Button>();
-			Assert.True(b.gameObject.activeInHierarchy && b.interactable, path + " can't be tapped");
-			b.onClick.Invoke(); Frames(1);
+			string why = Program.CantTap(Find(path));
+			Assert.True(why == null, path + " can't be tapped: " + why);
+			Find(path).GetComponent<Button>().onClick.Invoke(); Frames(1);
 		}
 		protected static void Send(string path, string method, object arg = null) { Find(path).gameObject.SendMessage(method, arg); }
 		protected static void Touch(string path) { EngineHost.Contact(Game.cube.gameObject, Find(path).gameObject); }

@@ -59,6 +59,7 @@ public class ROWindowsHelper {
 		Canvas c = go.GetComponent<Canvas>();
 		if (c == null) {
 			c = go.AddComponent<Canvas>();
+			go.AddComponent<GraphicRaycaster>();
 		}
 		c.overrideSorting = true;
 		c.sortingOrder = order;
