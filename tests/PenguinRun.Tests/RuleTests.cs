@@ -105,6 +105,24 @@ namespace PenguinRun.Tests {
 			DiesToGameOver();
 		}
 
+		// A tap on Buy or Skip while the menu slides away after the count (the offer is over) takes no coins and lets the game over menu come.
+		[Theory]
+		[InlineData("BuyContinueButton")]
+		[InlineData("SkipButton")]
+		public void ATapAfterTheCountLetsTheGameOverMenuCome(string button) {
+			Launch();
+			StartRun();
+			Data.coins = 150;
+			Die();
+			Frames(30);
+			float rest = Find(Relife).position.y;
+			for (int i = 0; i < 400 && Find(Relife).position.y >= rest; i++) Frames(1);
+			Click(Relife + "/" + button);
+			Frames(120);
+			Assert.Equal(150, Data.coins);
+			Assert.True(Shown(Over));
+		}
+
 		[Fact]
 		public void CheaperReviveCostsSeventy() {
 			Launch();

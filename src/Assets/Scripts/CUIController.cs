@@ -185,6 +185,11 @@ public partial class CUIController : MonoBehaviour
     string relifeState = string.Empty;
     public void RelifeMenuTappedBuyAndGo()
     {
+        if (relifeState != "start")
+        {
+            return;
+        }
+
         if (relifeSeq != null)
         {
             relifeSeq.Kill();
@@ -223,6 +228,10 @@ public partial class CUIController : MonoBehaviour
 
     public void RelifeMenuTappedVideoAndGo()
     {
+        if (relifeState != "start")
+        {
+            return;
+        }
 
         if (relifeSeq != null)
         {
@@ -378,7 +387,7 @@ public partial class CUIController : MonoBehaviour
 
     public void RelifeSkip()
     {
-        if (relifeSeq != null)
+        if (relifeSeq != null && relifeState == "start")
         {
             relifeSeq.Kill();
             relifeSeq = null;
