@@ -368,6 +368,8 @@ namespace PenguinRun.Tests {
 			Assert.InRange(offered, min, max);
 			Click(Layer + "GiftCountDownWithAd/GetItNowButton");
 			Assert.Equal(offered, Gift());
+			Assert.True(Shown(Layer + "GiftCountDown"));
+			Assert.False(Shown(Layer + "GiftCountDownWithAd"));
 		}
 	}
 

@@ -182,6 +182,7 @@ public class CGiftButtonScript : MonoBehaviour
 
 			} else {
 
+				giftButtonCountDownWithAd.gameObject.SetActive (false);
 				giftButtonCountDown.gameObject.SetActive (true);
 			}
 
