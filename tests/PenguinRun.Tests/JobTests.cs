@@ -126,6 +126,9 @@ namespace PenguinRun.Tests {
 			Assert.True(Game.deadFollow.transform.position.y < Game.cube.transform.position.y - 3);
 			Frames(30);
 			Assert.False(Game.cube.gameObject.activeInHierarchy);
+			float water = Game.deadFollow.transform.position.y;
+			Game.deadFollow.GoDown();
+			Assert.True(Game.deadFollow.transform.position.y < water);
 		}
 
 		[Fact]

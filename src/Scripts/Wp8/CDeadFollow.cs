@@ -93,6 +93,7 @@ public class CDeadFollow : MonoBehaviour {
 			
 			Vector3 v = transform.position;
 			v.y -= speedY*4;
+			transform.position = v;
 			yield return null;
 		}
 		isGoingDown = false;
