@@ -10,6 +10,7 @@ using Lean;
 
 public class CLocalizedImage : Lean.LeanLocalizedBehaviour {
 	public Sprite localizedImageChinese;
+	Sprite originalImage;
 
 	// Use this for initialization
 	void Start () {
@@ -25,13 +26,20 @@ public class CLocalizedImage : Lean.LeanLocalizedBehaviour {
 			{
 				if(this.GetComponent<Image>()  != null)
 				{
+					if (originalImage == null) originalImage = this.GetComponent<Image>().sprite;
 					this.GetComponent<Image>().sprite = localizedImageChinese;
 				}
 				
 				if(this.GetComponent<SpriteRenderer>()  != null)
 				{
+					if (originalImage == null) originalImage = this.GetComponent<SpriteRenderer>().sprite;
 					this.GetComponent<SpriteRenderer>().sprite = localizedImageChinese;
 				}
+			}
+			else if (originalImage != null)
+			{
+				if(this.GetComponent<Image>()  != null) this.GetComponent<Image>().sprite = originalImage;
+				if(this.GetComponent<SpriteRenderer>()  != null) this.GetComponent<SpriteRenderer>().sprite = originalImage;
 			}
 			
 		}

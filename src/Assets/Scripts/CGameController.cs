@@ -840,7 +840,7 @@ public partial class CGameController : MonoBehaviour {
 		int index = UnityEngine.Random.Range(0, mousePrefabs.Length);
 		var newTrans = Instantiate(mousePrefabs[index], stonePos, Quaternion.identity) as Transform;
 		newTrans.GetComponent<BoxCollider2D>().enabled = false;
-		newTrans.DOMove(stonePos, 0.2f).OnComplete(()=>{
+		newTrans.DOMoveX(xTmp, 0.2f).OnComplete(()=>{
 			newTrans.GetComponent<BoxCollider2D>().enabled = true;
 		});
 		CEnemyMouse css = newTrans.GetComponent<CEnemyMouse>();

@@ -81,7 +81,7 @@ public class CCoinsScript : MonoBehaviour
             transform.DOPunchScale(new Vector3(0.3f, 0.3f, 0f), 0.3f, 3, 0.4f).
                 OnComplete(() =>
                     {
-                        StopCoroutine(coinChanges());
+                        StopAllCoroutines();
                         StartCoroutine(coinChanges());
                     }
                 );

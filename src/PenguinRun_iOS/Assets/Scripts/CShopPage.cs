@@ -198,7 +198,7 @@ public class CShopPage : MonoBehaviour {
         }else{
             goLeft.gameObject.SetActive(true);
         }
-        if(newIndex==charCoins.Length)
+        if(newIndex==showingSequence[showingSequence.Count-1])
         {
             goRight.gameObject.SetActive(false);
         }else{
