@@ -54,9 +54,10 @@ namespace PenguinRun.Tests {
 		protected static string Text(string path) { return Find(path).GetComponent<Text>().text; }
 		// A player's tap: only on a shown, interactable button whose canvas takes taps.
 		protected static void Click(string path) {
-			string why = Program.CantTap(Find(path));
+			var t = Find(path);
+			string why = Program.CantTap(t);
 			Assert.True(why == null, path + " can't be tapped: " + why);
-			Find(path).GetComponent<Button>().onClick.Invoke(); Frames(1);
+			t.GetComponent<Button>().onClick.Invoke(); Frames(1);
 		}
 		protected static void Send(string path, string method, object arg = null) { Find(path).gameObject.SendMessage(method, arg); }
 		protected static void Touch(string path) { EngineHost.Contact(Game.cube.gameObject, Find(path).gameObject); }
