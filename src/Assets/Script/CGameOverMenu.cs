@@ -23,14 +23,14 @@ public class CGameOverMenu : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		Transform mtransform = this.transform.FindChild ("Base");
-		ROHelper.ScaleByScreenRatio (mtransform);
+		Transform baseTransform = this.transform.FindChild ("Base");
+		ROHelper.ScaleByScreenRatio (baseTransform);
 
-		Transform mtransform1 = this.transform.FindChild ("GiftButtonLayer");
-		ROHelper.ScaleByScreenRatio (mtransform1);
+		Transform giftButtonLayer = this.transform.FindChild ("GiftButtonLayer");
+		ROHelper.ScaleByScreenRatio (giftButtonLayer);
 
-		ROHelper.PlaceByScreenRatio (mtransform.GetComponent<RectTransform> ());
-		ROHelper.PlaceByScreenRatio (mtransform1.GetComponent<RectTransform> ());
+		ROHelper.PlaceByScreenRatio (baseTransform.GetComponent<RectTransform> ());
+		ROHelper.PlaceByScreenRatio (giftButtonLayer.GetComponent<RectTransform> ());
 	}
 
 
@@ -60,7 +60,7 @@ public class CGameOverMenu : MonoBehaviour
 			CLogicController.Instance.playerData.bestScore = CGameController.Instance ().gameScore;
 			if (SA_Singleton<UM_GameServiceManager>.instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 
-				SA_Singleton<UM_GameServiceManager>.instance.SubmitScore ("best", (long)CGameController.Instance ().gameScore);
+				SA_Singleton<UM_GameServiceManager>.instance.SubmitScore ("best", CGameController.Instance ().gameScore);
 			}
 			StartCoroutine (AnimateNewRecord ());
 

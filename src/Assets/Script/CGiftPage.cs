@@ -16,7 +16,7 @@ public class CGiftPage : MonoBehaviour
 	public Transform RewardPagePrefab;
 	public Transform coinsPrefab;
 
-	Transform rwa;
+	Transform rewardPage;
 
 	// Use this for initialization
 	void Start ()
@@ -46,15 +46,15 @@ public class CGiftPage : MonoBehaviour
 		image.enabled = true;
 		
 		
-		rwa = (Transform)Instantiate (RewardPagePrefab, new Vector2 (0, -10), Quaternion.identity);
-		rwa.GetComponent<CanvasRenderer>().SetAlpha(1);
+		rewardPage = (Transform)Instantiate (RewardPagePrefab, new Vector2 (0, -10), Quaternion.identity);
+		rewardPage.GetComponent<CanvasRenderer>().SetAlpha(1);
 		
-		rwa.GetComponent<Image>().DOFade (1, 0.8f);
-		rwa.SetParent (this.transform);
-		rwa.localScale = Vector3.one;
+		rewardPage.GetComponent<Image>().DOFade (1, 0.8f);
+		rewardPage.SetParent (this.transform);
+		rewardPage.localScale = Vector3.one;
 		
-		Transform rewardText = rwa.FindChild ("RewardText");
-		Transform okButton = rwa.FindChild ("OkButton");
+		Transform rewardText = rewardPage.FindChild ("RewardText");
+		Transform okButton = rewardPage.FindChild ("OkButton");
 		Vector3 tstart = getCoinsText.position;
 		tstart.x -= 900;
 		yield return new WaitForSeconds (0.6f);
@@ -67,7 +67,7 @@ public class CGiftPage : MonoBehaviour
 		okButton.DOMove (closeButton.position, 0.8f).SetEase (Ease.OutBack);
 		CLogicController.Instance.playerData.coins += CLogicController.Instance.GetCoinsWithMultiplier(CLogicController.Instance.uiController.giftRewardCoins);
 
-		Transform coinsText = rwa.FindChild ("CoinsText");
+		Transform coinsText = rewardPage.FindChild ("CoinsText");
 		
 		yield return new WaitForSeconds (0.2f);
 
@@ -77,7 +77,7 @@ public class CGiftPage : MonoBehaviour
 			
 			int moveDis = 120;
 			
-			coins.position = coinsText.position + new Vector3 (0, 0 + moveDis, 0);
+			coins.position = coinsText.position + new Vector3 (0, moveDis, 0);
 			coins.DOMove (coinsText.position + new Vector3 (0, 120 + moveDis, 0), 0.6f);
 			coins.GetComponent<CanvasRenderer>().SetAlpha(1);
 			coins.GetComponent<CanvasRenderer>().FadeRawGraphicAlpha(0, 0.8f);
@@ -93,8 +93,8 @@ public class CGiftPage : MonoBehaviour
 
 	public void CloseButtonTapped ()
 	{
-		if (rwa != null) {
-			Destroy (rwa.gameObject);
+		if (rewardPage != null) {
+			Destroy (rewardPage.gameObject);
 		}
 		ROWindowsHelper.getInstance ().DismissMenuAndLayBlackLayerNoAnimation (this.transform, false);
 	}

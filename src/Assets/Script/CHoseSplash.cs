@@ -43,19 +43,19 @@ public class CHoseSplash : MonoBehaviour {
 			CGameController g = camObj.GetComponent<CGameController>();	
 			
 			if(CGameController.Instance().ShouldRandomAnti()){
-				CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position, "MISS!");
+				CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position, "MISS!");
 				Destroy(this.gameObject);
 				return;
 			}
 			
 			if(CSpecialSkills.getCurrentSkillType() == CSpecialSkills.SkillType.ANTI_VENOM){
-				CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position, "BLOCK!");
+				CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position, "BLOCK!");
 				Destroy(this.gameObject);
 				return;		
 			}		
 			
 			if(g.cube.helmetProtectionNum > 0){
-				CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position, "BLOCK!");
+				CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position, "BLOCK!");
 				g.cube.HitOnce();
 				g.cube.ChangeColor(0f,1.0f,0f, 0.8f, true);
 			}else{

@@ -78,14 +78,14 @@ public class CEnemyMouse : MonoBehaviour {
 				if (CGameController.Instance().ShouldRandomAnti()){
 					this.GetComponent<BoxCollider2D>().enabled = false;
 					this.cantHitCounting = 0.8f;
-					CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position, "MISS!");
+					CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position, "MISS!");
 					return;
 				}
 
 				if ( CSpecialSkills.getCurrentSkillType() == CSpecialSkills.SkillType.ANTI_ANIMALS){
-					CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position, "MISS!");
+					CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position, "MISS!");
 				}else if (gameController.cube.helmetProtectionNum > 0){
-					CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position, "BLOCK!");
+					CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position, "BLOCK!");
 					gameController.cube.HitOnce();
 					gameController.cube.WaterColor(true);
 				}else{

@@ -51,8 +51,8 @@ public partial class CGameController {
 	}
 
 	public void MoveToNextTrain () {
-		if (trainningIndex < trainSteps.Length) {
-			trainingTransform.trainText.text = trainSteps [trainningIndex++];
+		if (trainingIndex < trainSteps.Length) {
+			trainingTransform.trainText.text = trainSteps [trainingIndex++];
 			state = "train_wait_action";
 		} else {
 			trainingTransform.gameObject.SetActive (false);

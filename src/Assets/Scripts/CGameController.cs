@@ -47,7 +47,7 @@ public partial class CGameController : MonoBehaviour {
 
 	private int currentCreatingFlyMapIndex = 0;
 	public Transform flyLastPlatform = null;
-	private int shoulCreateFlyMapNum = 6;
+	private int shouldCreateFlyMapNum = 6;
 
 	public string state = "begin";
 	public float removeBelowY = -20f;
@@ -89,7 +89,7 @@ public partial class CGameController : MonoBehaviour {
 	public string toReplaceState = string.Empty;
 	List<string> allStyleStates = new List<string>(new string[]{"", "blue", "grey", "purple"});
 	public string lastBackgroundState = string.Empty;
-	private int trainningIndex = 0;
+	private int trainingIndex = 0;
 
 	public bool isFlyModeInSkill = false;
 	public Transform[] bigJumpEffectPar;
@@ -187,7 +187,7 @@ public partial class CGameController : MonoBehaviour {
 
 		Input.compensateSensors = false;
 		Application.targetFrameRate = 60;
-		Camera.main.orthographicSize = CalculateCamOthoSize ();
+		Camera.main.orthographicSize = CalculateCamOrthoSize ();
 		levelPlatforms = GameObject.Find("SceneObjects/Levels").transform;
 		backgroundTransform = GameObject.Find("SceneObjects/Background").transform;
 
@@ -253,7 +253,7 @@ public partial class CGameController : MonoBehaviour {
 
 	public BlurOptimized blurOptimized;
 
-	public float CalculateCamOthoSize () {
+	public float CalculateCamOrthoSize () {
 		return 2.8325f / Screen.width * Screen.height;
 	}
 
@@ -369,17 +369,17 @@ public partial class CGameController : MonoBehaviour {
 	}
 
 	public void EatCheese (Vector3 pos) {
-		Transform meat = Instantiate (cheesePrefab);
-		meat.localScale = Vector3.zero;
-		meat.parent = uic.transform;
+		Transform cheese = Instantiate (cheesePrefab);
+		cheese.localScale = Vector3.zero;
+		cheese.parent = uic.transform;
 
-		Vector3 ps = cam.GetComponent<Camera>().WorldToViewportPoint (pos);
-		ps = uic.cam.ViewportToWorldPoint(ps);
-		meat.position = ps;
+		Vector3 uiPos = cam.WorldToViewportPoint (pos);
+		uiPos = uic.cam.ViewportToWorldPoint(uiPos);
+		cheese.position = uiPos;
 
 		Sequence seq = DOTween.Sequence ();
-		seq.Append (meat.DOScale (Vector3.one, 0.3f).SetEase (Ease.OutBack));
-		seq.Append (meat.DOMove (uic.cheeseProgress.FindChild ("CheesePos").transform.position, 0.3f));
+		seq.Append (cheese.DOScale (Vector3.one, 0.3f).SetEase (Ease.OutBack));
+		seq.Append (cheese.DOMove (uic.cheeseProgress.FindChild ("CheesePos").position, 0.3f));
 		seq.AppendCallback (()=>{
 			currentCheeseCount++;
 			if (CSpecialSkills.getCurrentSkillType() == CSpecialSkills.SkillType.MORE_CHEESE) {
@@ -393,7 +393,7 @@ public partial class CGameController : MonoBehaviour {
 				currentCheeseCount = 0;
 			}
 			UpdateCheeseCount();
-			Destroy(meat.gameObject);
+			Destroy(cheese.gameObject);
 		});
 	}
 
@@ -437,14 +437,14 @@ public partial class CGameController : MonoBehaviour {
 					if (i == 0) {
 						currentUpEffectCover = Instantiate (upEffectCoverPrefab);
 						currentUpEffectCover.parent = platform;
-						currentUpEffectCover.transform.localPosition = new Vector3 (0, 0, 0f);
+						currentUpEffectCover.localPosition = new Vector3 (0, 0, 0f);
 						currentUpEffectCover.localScale = new Vector3 (1f, 1f, 1f);
 					}
 				} else {
 					if (i == skillCreateMapCount - 1) {
 						currentUpEffectCover = Instantiate (upEffectCoverPrefab);
 						currentUpEffectCover.parent = platform;
-						currentUpEffectCover.transform.localPosition = new Vector3 (0, 0, 0f);
+						currentUpEffectCover.localPosition = new Vector3 (0, 0, 0f);
 						currentUpEffectCover.localScale = new Vector3 (1f, 1f, 1f);
 					}
 				}
@@ -528,7 +528,7 @@ public partial class CGameController : MonoBehaviour {
 	public void GameStartBoostCube () {
 		Rigidbody2D crb = cube.GetComponent<Rigidbody2D>();
 		int selectedChar = PersistentSingleton<CLogicController>.Instance.playerData.selectedChar;
-		int coins = (int)CShopPage.xxcharCoins[CCube.showingSequence.IndexOf(selectedChar)];
+		int coins = CShopPage.showingCharCoins[CCube.showingSequence.IndexOf(selectedChar)];
 		float speed = v_startLineSpeed;
 		if (coins == 300) {
 			speed = v_startLineSpeed * 1.2f;
@@ -661,14 +661,14 @@ public partial class CGameController : MonoBehaviour {
 	public void CubeRelife () {
 		ROHelper.PlayClipAtPoint(PersistentSingleton<CLogicController>.Instance.uiController.GetComponent<CAudioManager>().relife , transform.position);
 
-		deadFollow.GetComponent<CDeadFollow>().enabled = true;
+		deadFollow.enabled = true;
 		cam.GetComponent<CCamFollow>().enabled = true;
-		GameObject temp = cube.gameObject;
+		GameObject oldCube = cube.gameObject;
 		GameObject cubeObject = Instantiate (cubePrefab, ROHelper.ViewPortToWorldPosInCam (0.5f, 0.5f), Quaternion.identity) as GameObject;
 		cube =  cubeObject.GetComponent<CCube>();
 		cubeObject.transform.parent = transform.parent;
 		cam.GetComponent<CCamFollow>().target = cubeObject.transform;
-		Destroy (temp);
+		Destroy (oldCube);
 		cubeObject.transform.localScale = Vector2.zero;
 
 		cubeObject.transform.DOScale (0.6f, 0.3f).SetEase (Ease.OutBack);
@@ -735,13 +735,11 @@ public partial class CGameController : MonoBehaviour {
 	private void UpdateLevels() {
 		int childCount = levelPlatforms.childCount;
 		if (childCount < 4) {
-			float distance = 4f;
 			float highest_Y = GetHighestY ();
 			Transform t = generateLevelPlatform();
 			replaceTheChildHasSprite (t);
 			Collider2D boundBox = t.GetComponent<BoxCollider2D>();
 		
-			float offsetAnchorYInHighest = (boundBox.bounds.min.y - highest_Y);
 			ROHelper.Set2DWorldPositionByCollider2DWithAnchor(boundBox, new Vector2(0, highest_Y), new Vector2(0, 0));
 			Vector3 localPos = t.localPosition;
 			localPos.x = 0;
@@ -785,25 +783,23 @@ public partial class CGameController : MonoBehaviour {
 		Vector2 worldPos = new Vector2(bounds.min.x + 2 + UnityEngine.Random.Range(0, bounds.size.x - 4), bounds.center.y);
 		Vector2 leftPos = worldPos;
 		leftPos.x -= w / 2f;
-		Vector2 rightPos = worldPos;
-		rightPos.x += w / 2f;
 		Transform newLight = Instantiate(deadLightPrefab, leftPos, Quaternion.identity) as Transform;
 		CDeadLight cdl = newLight.GetComponent<CDeadLight>();
 		cdl.StartLight();
 	}
 	void GenerateStone () {
 		//produce stone
-		bool isLeft = (UnityEngine.Random.Range(0, 2) == 1) ? true : false;
-		Bounds bf = ROHelper.ViewPortInCamWorldBounds(UnityEngine.Camera.main);
-		float h = UnityEngine.Random.Range(bf.min.y, bf.max.y);
+		bool isLeft = UnityEngine.Random.Range(0, 2) == 1;
+		Bounds viewBounds = ROHelper.ViewPortInCamWorldBounds(UnityEngine.Camera.main);
+		float h = UnityEngine.Random.Range(viewBounds.min.y, viewBounds.max.y);
 		createStoneAlert(h, isLeft, 0.9f);
 	}
 
 	void GenerateMouse () {
 		//produce mouse
-		bool isLeft = (UnityEngine.Random.Range(0, 2) == 1) ? true : false;
-		Bounds bf = ROHelper.ViewPortInCamWorldBounds(UnityEngine.Camera.main);
-		float h = UnityEngine.Random.Range(bf.center.y - 2f, bf.max.y);
+		bool isLeft = UnityEngine.Random.Range(0, 2) == 1;
+		Bounds viewBounds = ROHelper.ViewPortInCamWorldBounds(UnityEngine.Camera.main);
+		float h = UnityEngine.Random.Range(viewBounds.center.y - 2f, viewBounds.max.y);
 		createMouseAlert(h, isLeft, 0.9f);
 	}
 
@@ -826,30 +822,30 @@ public partial class CGameController : MonoBehaviour {
 		if (noDangersCounter > 0) {
 			return;
 		}
-		Vector3 stonePos = new Vector3(9999, h, 0);
+		Vector3 mousePos = new Vector3(9999, h, 0);
 		Bounds bounds = ROHelper.ViewPortInCamWorldBounds(null);
 		float cubeRelativeY = cube.transform.position.y + UnityEngine.Random.Range(-bounds.extents.y * 0.6f, bounds.extents.y * 0.6f);
-		float xTmp = 0f;
+		float targetX = 0f;
 		if (isLeft) {
-			stonePos.x = -2.1f;
-			xTmp = UnityEngine.Random.Range(-1.8f, -1.6f);
+			mousePos.x = -2.1f;
+			targetX = UnityEngine.Random.Range(-1.8f, -1.6f);
 		} else {
-			stonePos.x = 2.1f;
-			xTmp = UnityEngine.Random.Range(1.6f, 1.8f);
+			mousePos.x = 2.1f;
+			targetX = UnityEngine.Random.Range(1.6f, 1.8f);
 		}
 		int index = UnityEngine.Random.Range(0, mousePrefabs.Length);
-		var newTrans = Instantiate(mousePrefabs[index], stonePos, Quaternion.identity) as Transform;
+		var newTrans = Instantiate(mousePrefabs[index], mousePos, Quaternion.identity) as Transform;
 		newTrans.GetComponent<BoxCollider2D>().enabled = false;
-		newTrans.DOMoveX(xTmp, 0.2f).OnComplete(()=>{
+		newTrans.DOMoveX(targetX, 0.2f).OnComplete(()=>{
 			newTrans.GetComponent<BoxCollider2D>().enabled = true;
 		});
-		CEnemyMouse css = newTrans.GetComponent<CEnemyMouse>();
-		currentDangers.Add(css.transform);
-		css.mouseType = index;
+		CEnemyMouse mouse = newTrans.GetComponent<CEnemyMouse>();
+		currentDangers.Add(mouse.transform);
+		mouse.mouseType = index;
 	}
 
 	Transform generateLevelPlatform() {
-		if (state == "fly" && currentCreatingFlyMapIndex < shoulCreateFlyMapNum) {
+		if (state == "fly" && currentCreatingFlyMapIndex < shouldCreateFlyMapNum) {
 			string lvId = "lv/" + flyLvFiles[UnityEngine.Random.Range(0, flyLvFiles.Count)];
 			
 			GameObject nextLevel =
@@ -976,10 +972,10 @@ public partial class CGameController : MonoBehaviour {
 		if (state == "hacker" || state == "fly" || noDangersCounter > 0) {
 			return;
 		}
-		Bounds bealowest = ROHelper.ViewPortInCamWorldBounds (null);
-		Vector3 fromPos = new Vector3 (posx, bealowest.min.y - 1, 1);
+		Bounds viewBounds = ROHelper.ViewPortInCamWorldBounds (null);
+		Vector3 fromPos = new Vector3 (posx, viewBounds.min.y - 1, 1);
 		Vector3 endPos = fromPos;
-		endPos.y += bealowest.extents.y * 2;
+		endPos.y += viewBounds.extents.y * 2;
 		Transform waterPoll = Instantiate(waterpollPrefab, fromPos, Quaternion.identity) as Transform;
 		CSpriteGroup sg = waterPoll.GetComponent<CSpriteGroup>();
 		Sequence seq = DOTween.Sequence ();
@@ -1011,40 +1007,40 @@ public partial class CGameController : MonoBehaviour {
 	}
 
 	public Transform generateLandEffectAt (Vector3 pos) {
-		Transform jumpEffect =
+		Transform landEffect =
 			Instantiate (landEffectPrefab, pos, Quaternion.identity) as Transform;
-		return jumpEffect;
+		return landEffect;
 	}
 
 	public Transform generateSecondJumpEffectAt (Vector3 pos) {
-		Transform jumpEffect = Instantiate (
+		Transform secondJumpEffect = Instantiate (
 			                       secondJumpEffectPrefab,
 			                       pos,
 			                       Quaternion.identity) as Transform;
-		return jumpEffect;
+		return secondJumpEffect;
 	}
 
-	public Transform createBlcokEffect (Vector3 pos, string word) {
-		Transform jumpEffect =
+	public Transform createBlockEffect (Vector3 pos, string word) {
+		Transform blockWord =
 			Instantiate (blockWordPrefab, pos, Quaternion.identity) as Transform;
-		Text text = jumpEffect.FindChild ("Canvas/Text").GetComponent<Text> ();
+		Text text = blockWord.FindChild ("Canvas/Text").GetComponent<Text> ();
 		text.text = word;
-		return jumpEffect;
+		return blockWord;
 	}
 	
 	
 	public Transform createCoinScaleEffect (Vector3 pos, string word) {
-		Transform jumpEffect =
+		Transform coinScaleWord =
 			Instantiate (coinScalePrefab, pos, Quaternion.identity) as Transform;
-		Text text = jumpEffect.FindChild ("Canvas/Text").GetComponent<Text> ();
+		Text text = coinScaleWord.FindChild ("Canvas/Text").GetComponent<Text> ();
 		text.text = word;
-		return jumpEffect;
+		return coinScaleWord;
 	}
 
 	public Transform createCoinEatEffect (Vector3 pos) {
-		Transform jumpEffect =
+		Transform coinEatEffect =
 			Instantiate (coinEatPrefab, pos, Quaternion.identity) as Transform;
-		return jumpEffect;
+		return coinEatEffect;
 	}
 
 
@@ -1099,41 +1095,41 @@ public partial class CGameController : MonoBehaviour {
 			return;
 		}
 		bool should = true;
-		int lastV = scoresToCreateItem[scoresToCreateItem.Count - 1] ;
-		if (gameScore > lastV) {
-			if ((lastV - gameScore) % 10 != 0) {
+		int lastItemScore = scoresToCreateItem[scoresToCreateItem.Count - 1] ;
+		if (gameScore > lastItemScore) {
+			if ((lastItemScore - gameScore) % 10 != 0) {
 				should = false;
 			}
 		} else {
 			should = scoresToCreateItem.Contains (gameScore);
 		}
 		if (should) {
-			float rdd = UnityEngine.Random.Range (0f, 1f);
+			float itemRoll = UnityEngine.Random.Range (0f, 1f);
 			Transform current = null;
 			float blackholeRate = 0.3f;
 			float rocketRate = 0.3f;
-			bool withoutRdom = false;
+			bool withoutRandom = false;
 			if (CSpecialSkills.getCurrentSkillType () == CSpecialSkills.SkillType.MORE_BLACKHOLES) {
 				blackholeRate = 1;
 				rocketRate = 0;
-				withoutRdom = true;
+				withoutRandom = true;
 			}else if (CSpecialSkills.getCurrentSkillType () == CSpecialSkills.SkillType.MORE_HELMET) {
 				blackholeRate = 0.1f;
 				rocketRate = 0.1f;
-				withoutRdom = true;
+				withoutRandom = true;
 			} else if (CSpecialSkills.getCurrentSkillType () == CSpecialSkills.SkillType.MORE_ROCKETS) {
 				blackholeRate = 0.1f;
 				rocketRate = 0.8f;
-				withoutRdom = true;
+				withoutRandom = true;
 			}
-			if (rdd < blackholeRate) {
+			if (itemRoll < blackholeRate) {
 				current = blackholePrefab;
-			} else if (rdd < blackholeRate + rocketRate) {
+			} else if (itemRoll < blackholeRate + rocketRate) {
 				current = rocketPrefab;
 			}else {
 				current = helmetPrefab;
 			}
-			if (UnityEngine.Random.Range (0f, 1f) < chanceToCreateItem || withoutRdom) {
+			if (UnityEngine.Random.Range (0f, 1f) < chanceToCreateItem || withoutRandom) {
                 List<CPlatform> platforms = new List<CPlatform>(levelPlatforms.GetComponentsInChildren<CPlatform>());
 				platforms = ROHelper.Shuffle(platforms);
 				CPlatform toCreatePlatform = null;
@@ -1224,7 +1220,7 @@ public partial class CGameController : MonoBehaviour {
 		Vector3 deadPos = deadFollow.transform.position;
 		deadPos.y = bs.min.y - 8;
 		deadFollow.transform.position = deadPos;
-		deadFollow.GetComponent<CDeadFollow> ().slowDownTimer = 2f;
+		deadFollow.slowDownTimer = 2f;
 		seq.Append (cube.transform.DOScale (0f, 0.3f));
 		seq.Append (cube.transform.DOMove (hole.position, 0.4f));
 		seq.AppendCallback (()=>{

@@ -68,7 +68,7 @@ public class CLogicController : PersistentSingleton<CLogicController> {
         }
     }
 
-    private void UpadteLanguage(){
+    private void UpdateLanguage(){
         SystemLanguage lan = Application.systemLanguage;
         if (lan == SystemLanguage.Chinese){
             Lean.LeanLocalization.Instance.SetLanguage("Chinese");
@@ -120,7 +120,7 @@ public class CLogicController : PersistentSingleton<CLogicController> {
         Umeng.Analytics.StartWithAppKeyAndChannelId(UMENG_ID, channelId);
 
         ReloadObjects();
-        UpadteLanguage();
+        UpdateLanguage();
     }
 
     IEnumerator SignInGameService() {
@@ -162,13 +162,13 @@ public class CLogicController : PersistentSingleton<CLogicController> {
         }
 	}
 
-	public void RestartLevelAndGotoHome(bool v) {
-		StartCoroutine(LoadGame(v));		//true gotostartpage	false goto game
+	public void RestartLevelAndGotoHome(bool goHome) {
+		StartCoroutine(LoadGame(goHome));		//true gotostartpage	false goto game
 	}
 
     private bool isExiting;
 	
-	IEnumerator LoadGame(bool v) {
+	IEnumerator LoadGame(bool goHome) {
 		Debug.Log("Loading Level");
 		int randImage = Random.Range(0, 2);
 		uiController.transitionMenuImage.overrideSprite = uiController.passSceneSprites[randImage];
@@ -202,7 +202,7 @@ public class CLogicController : PersistentSingleton<CLogicController> {
                     CGameController.Instance().UpdateMusicAndSound();
                 }
 
-                if (v) {
+                if (goHome) {
                     gameController.transform.parent.gameObject.SetActive(true);
                     uiController.startPage.gameObject.SetActive(true);
                 } else {
@@ -218,7 +218,7 @@ public class CLogicController : PersistentSingleton<CLogicController> {
                     gameController.transform.parent.GetComponent<AudioSource>().Play();
                 }
 
-                UpadteLanguage();
+                UpdateLanguage();
                 yield return transitionMenu.DOMoveX(-1000, 0.7f).WaitForCompletion();
                 Destroy(transitionMenu.parent.gameObject);
                 break;
@@ -237,15 +237,15 @@ public class CLogicController : PersistentSingleton<CLogicController> {
 
     private void ReloadObjects()
     {
-        GameObject gameTransform = GameObject.Find("Game/MainCamera");
-        GameObject uitr = GameObject.Find("UI");
+        GameObject mainCameraObject = GameObject.Find("Game/MainCamera");
+        GameObject uiObject = GameObject.Find("UI");
 
-        if(gameTransform != null) {
-            gameController = gameTransform.GetComponent<CGameController>();
-			gameController.uic = uitr.GetComponent<CUIController>();
+        if(mainCameraObject != null) {
+            gameController = mainCameraObject.GetComponent<CGameController>();
+			gameController.uic = uiObject.GetComponent<CUIController>();
 		}
 		
-		uiController = uitr.GetComponent<CUIController>();
+		uiController = uiObject.GetComponent<CUIController>();
 	}
 
     public void AttemptToShowFullAd() {

@@ -30,9 +30,9 @@ public partial class CPlatform {
                 return;
             }
             if (gc.ShouldRandomAnti()) {
-                gc.createBlcokEffect(cube.transform.position, "MISS!");
+                gc.createBlockEffect(cube.transform.position, "MISS!");
             } else if (cube.helmetProtectionNum > 0) {
-                gc.createBlcokEffect(cube.transform.position, "BLOCK!");
+                gc.createBlockEffect(cube.transform.position, "BLOCK!");
                 cube.HitOnce();
             } else {
                 cube.HitOnce();

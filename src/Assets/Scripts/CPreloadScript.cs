@@ -11,19 +11,19 @@ public class CPreloadScript : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        StartCoroutine(LoadScrene());
+        StartCoroutine(LoadScene());
     }
 
-    IEnumerator LoadScrene()
+    IEnumerator LoadScene()
     {
 
         int displayProgress = 0;
         int toProgress = 0;
-        AsyncOperation ss = Application.LoadLevelAsync("cgame");
-        ss.allowSceneActivation = false;
+        AsyncOperation asyncLoad = Application.LoadLevelAsync("cgame");
+        asyncLoad.allowSceneActivation = false;
         while (displayProgress < 80)
         {
-            toProgress = (int)(ss.progress * 100);
+            toProgress = (int)(asyncLoad.progress * 100);
             while (displayProgress <= toProgress)
             {
                 displayProgress++;
@@ -35,7 +35,7 @@ public class CPreloadScript : MonoBehaviour {
 
         text.text = "LOADING...100%";
         yield return new WaitForEndOfFrame();
-        ss.allowSceneActivation = true;    
+        asyncLoad.allowSceneActivation = true;    
     }
 
     // Update is called once per frame

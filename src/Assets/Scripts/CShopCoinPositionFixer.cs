@@ -15,8 +15,8 @@ public class CShopCoinPositionFixer : MonoBehaviour {
         if (timer > 0.3f) {
             timer = 0;
             MeshRenderer meshR = transform.parent.GetComponent<MeshRenderer>();
-            Vector3 of = new Vector3(meshR.bounds.extents.x, 0, 0);
-            Vector3 pos = meshR.bounds.center - of;
+            Vector3 halfWidth = new Vector3(meshR.bounds.extents.x, 0, 0);
+            Vector3 pos = meshR.bounds.center - halfWidth;
             pos.x -= 15;
             transform.position = pos;
         }
@@ -25,8 +25,8 @@ public class CShopCoinPositionFixer : MonoBehaviour {
     IEnumerator UpdatePos() {
         while (true) {
             MeshRenderer meshR = transform.parent.GetComponent<MeshRenderer>();
-            Vector3 of = new Vector3(meshR.bounds.extents.x, 0, 0);
-            Vector3 pos = meshR.bounds.center - of;
+            Vector3 halfWidth = new Vector3(meshR.bounds.extents.x, 0, 0);
+            Vector3 pos = meshR.bounds.center - halfWidth;
             pos.x -= 15;
             transform.position = pos;
 

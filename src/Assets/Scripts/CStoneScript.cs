@@ -26,9 +26,9 @@ public class CStoneScript : MonoBehaviour {
 		CGameController g = CGameController.Instance();
 		if (other.collider.tag == "Hero" && g.state == "game") {
 			if (g.ShouldRandomAnti() || CSpecialSkills.getCurrentSkillType() == CSpecialSkills.SkillType.ANTI_BOOMS) {
-				g.createBlcokEffect(g.cube.transform.position, "MISS!");
+				g.createBlockEffect(g.cube.transform.position, "MISS!");
 			} else if (g.cube.helmetProtectionNum > 0) {
-				g.createBlcokEffect(g.cube.transform.position, "BLOCK!");
+				g.createBlockEffect(g.cube.transform.position, "BLOCK!");
 				g.cube.HitOnce();
 			} else {
 				g.cube.HitOnce();

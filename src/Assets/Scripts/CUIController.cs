@@ -608,25 +608,25 @@ public partial class CUIController : MonoBehaviour
 
         rectTransform.offsetMax = Vector2.zero;
         rectTransform.offsetMin = Vector2.zero;
-        go.transform.localScale = new Vector3(1.04f, 1.04f, 1); ;
+        go.transform.localScale = new Vector3(1.04f, 1.04f, 1);
         ROWindowsHelper.getInstance().ShowMenuAndLayBlackLayerNoAnimation(go.transform, 20);
 
         var goImg = go.GetComponent<Image>();
         goImg.DOFade(1, 0.4f);
         Transform sa01 = go.transform.FindChild("SA01");
-        SkeletonAnimation sg01Ske = sa01.GetComponent<SkeletonAnimation>();
+        SkeletonAnimation sa01Skeleton = sa01.GetComponent<SkeletonAnimation>();
         Transform sa02 = go.transform.FindChild("SA02");
-        SkeletonAnimation sg02Ske = sa02.GetComponent<SkeletonAnimation>();
+        SkeletonAnimation sa02Skeleton = sa02.GetComponent<SkeletonAnimation>();
 
         float wait = 39.0f / 6.0f;
         yield return new WaitForSeconds(wait);
-        yield return DOTween.To(() => { return sg01Ske.skeleton.a; }, (x) => { sg01Ske.skeleton.a = x; }, 0, 0.4f).WaitForCompletion();
+        yield return DOTween.To(() => { return sa01Skeleton.skeleton.a; }, (x) => { sa01Skeleton.skeleton.a = x; }, 0, 0.4f).WaitForCompletion();
 
         sa02.gameObject.SetActive(true);
 
         wait = 61.0f / 7.5f;
         yield return new WaitForSeconds(wait);
-        yield return DOTween.To(() => { return sg02Ske.skeleton.a; }, (x) => { sg02Ske.skeleton.a = x; }, 0, 0.4f).WaitForCompletion();
+        yield return DOTween.To(() => { return sa02Skeleton.skeleton.a; }, (x) => { sa02Skeleton.skeleton.a = x; }, 0, 0.4f).WaitForCompletion();
 
         Destroy(sa01.gameObject);
         Destroy(sa02.gameObject);
@@ -661,9 +661,9 @@ public partial class CUIController : MonoBehaviour
         });
     }
 
-    public void ShowGuideHowToPlay(Vector3 swithcPos)
+    public void ShowGuideHowToPlay(Vector3 switchPos)
     {
-        Vector3 screenPos = Camera.main.WorldToScreenPoint(swithcPos);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(switchPos);
 
         float previousTimeScale = Time.timeScale;
         Time.timeScale = 0;
@@ -717,7 +717,6 @@ public partial class CUIController : MonoBehaviour
         giftPage.localPosition = Vector3.zero;
         giftPage.localScale = new Vector3(1, 1, 1);
 
-        CanvasScaler cs = GetComponent<CanvasScaler>();
         var scaleFactor = GetComponent<CanvasScaler>().scaleFactor;
         giftPage.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width * scaleFactor, Screen.height * scaleFactor);
 
@@ -758,7 +757,7 @@ public partial class CUIController : MonoBehaviour
     public void CheckAndShowNewCharacterMenu()
     {
         int index = AvailableCharIndex();
-        int[] charCoins = CShopPage.xxcharCoins;
+        int[] charCoins = CShopPage.showingCharCoins;
         if (index > 0)
         {
             if (PersistentSingleton<CLogicController>.Instance.playerData.charHasShownInGameover.Contains(index))
@@ -771,8 +770,8 @@ public partial class CUIController : MonoBehaviour
             newCharToBuy = index;
             ROWindowsHelper.getInstance().ShowMenuAndLayBlackLayerNoAnimation(newCharMenu, 20);
 
-            Image chart = newCharMenu.FindChild("chart").GetComponent<Image>();
-            chart.sprite = shopPageScript.charSprites[index];
+            Image charImage = newCharMenu.FindChild("chart").GetComponent<Image>();
+            charImage.sprite = shopPageScript.charSprites[index];
 
             newCharMenu.FindChild("skill").GetComponent<Text>().text = LeanLocalization.GetTranslationText("SKILL") + ":" + LeanLocalization.GetTranslationText(CSpecialSkills.DescriptionForSkillType(CShopPage.skillTypes[index]));
 
@@ -791,7 +790,7 @@ public partial class CUIController : MonoBehaviour
     {
 
         int value = -1;
-        int[] charCoins = CShopPage.xxcharCoins;
+        int[] charCoins = CShopPage.showingCharCoins;
 
         {
             for (int i = 0; i < charCoins.Length; i++)

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class CBackgrounder : MonoBehaviour
 {
-    private Text[] textes;
+    private Text[] texts;
 
     private int mIndex;
 
@@ -17,10 +17,10 @@ public class CBackgrounder : MonoBehaviour
     {
         mIndex = CGameController.Instance().currentIndexOfBackground;
 
-        textes = GetComponentsInChildren<Text>();
-        for(int i = 0; i < textes.Length; i++)
+        texts = GetComponentsInChildren<Text>();
+        for(int i = 0; i < texts.Length; i++)
         {
-            Text t = textes[i];
+            Text t = texts[i];
 
             int dis = mIndex * 5 + i + 1;
 
@@ -38,7 +38,7 @@ public class CBackgrounder : MonoBehaviour
             {
                 Vector3 pos = t.transform.position;
 
-                Bounds camBounds = ROHelper.ViewPortInCamWorldBounds(null); ;
+                Bounds camBounds = ROHelper.ViewPortInCamWorldBounds(null);
 
                 pos.x = Mathf.Min(CLogicController.Instance.playerData.lastOffset.x, camBounds.max.x);
                 pos.y += CLogicController.Instance.playerData.lastOffset.y;
@@ -49,12 +49,12 @@ public class CBackgrounder : MonoBehaviour
 
                 if (pos.x >= ROHelper.ViewPortInCamWorldBounds(null).center.x)
                 {
-                    Transform right = last.Find("right").transform;
+                    Transform right = last.Find("right");
                     right.gameObject.SetActive(false);
                 }
                 else
                 {
-                    Transform left = last.Find("left").transform;
+                    Transform left = last.Find("left");
                     left.gameObject.SetActive(false);
                 }
             }
@@ -66,9 +66,9 @@ public class CBackgrounder : MonoBehaviour
         int score = CGameController.Instance().gameScore;
     	if(CGameController.Instance().cube.transform.position.y > transform.position.y)
         {
-            for (int i = 0; i < textes.Length; i++)
+            for (int i = 0; i < texts.Length; i++)
             {
-                Text t = textes[i];
+                Text t = texts[i];
 
                 int dis = mIndex*5 + i + 1;
 

@@ -31,8 +31,6 @@ public class CCamFollow : MonoBehaviour
 
         if (hasLowestPoint)
             movingPos.y = Mathf.Max(movingPos.y, lowestFollowPointY);
-        else
-            movingPos.y = movingPos.y;
 
         movingPos.x = transform.position.x;
         movingPos.z = transform.position.z;

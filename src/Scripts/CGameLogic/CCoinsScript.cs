@@ -5,7 +5,7 @@ using DG.Tweening;
 
 public class CCoinsScript : MonoBehaviour 
 {
-    Text tx;
+    Text uiText;
 
     tk2dTextMesh textMesh;
 
@@ -16,8 +16,8 @@ public class CCoinsScript : MonoBehaviour
 
         if (GetComponent<Text>())
         {
-            tx = GetComponent<Text>();
-            tx.text = "" + CLogicController.Instance.playerData.coins;
+            uiText = GetComponent<Text>();
+            uiText.text = "" + CLogicController.Instance.playerData.coins;
         }
 
         if (GetComponent<tk2dTextMesh>())
@@ -29,7 +29,6 @@ public class CCoinsScript : MonoBehaviour
 
     IEnumerator coinChanges()
     { 
-        int order = textMesh.SortingOrder;
         int curr = int.Parse(textMesh.text);
         while (curr != CLogicController.Instance.playerData.coins)
         {
@@ -42,9 +41,9 @@ public class CCoinsScript : MonoBehaviour
             }
             else
             {
-                int bg = Mathf.Max(dis/3, 10);
+                int step = Mathf.Max(dis/3, 10);
 
-                curr += bg;
+                curr += step;
 
                 curr = Mathf.Min(curr, CLogicController.Instance.playerData.coins);
 
@@ -65,12 +64,12 @@ public class CCoinsScript : MonoBehaviour
     {
         transform.localScale = new Vector3(1f, 1f, 1f);
 
-        if (tx != null)
+        if (uiText != null)
         {
             transform.DOPunchScale(new Vector3(0.3f, 0.3f, 0f), 0.3f, 3, 0.4f).
                 OnComplete(() =>
                     {
-                        tx.text = "" + CLogicController.Instance.playerData.coins;
+                        uiText.text = "" + CLogicController.Instance.playerData.coins;
                     }
                 );
             

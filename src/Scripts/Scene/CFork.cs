@@ -56,7 +56,7 @@ public class CFork : MonoBehaviour {
 			if(CGameController.Instance().ShouldRandomAnti() || CGameController.Instance().meatWontHurt){
 
 				hitted=true;
-				CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position,"MISS!");
+				CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position,"MISS!");
 				enabled=false;
 				return;
 			}
@@ -64,14 +64,14 @@ public class CFork : MonoBehaviour {
 			if(CSpecialSkills.getCurrentSkillType() == CSpecialSkills.SkillType.ANTI_FORK){
 				
 				hitted=true;
-				CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position,"MISS!");
+				CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position,"MISS!");
 				enabled=false;
 				return;
 			}
 
 			if(cube.helmetProtectionNum > 0){
 
-				CGameController.Instance().createBlcokEffect(CGameController.Instance().cube.transform.position,"BLOCK!");
+				CGameController.Instance().createBlockEffect(CGameController.Instance().cube.transform.position,"BLOCK!");
 
 				cube.HitOnce();
 			

@@ -55,7 +55,7 @@ public class CCube : MonoBehaviour{
 		}
 		sk.skeleton.SetSkin("character"+selectedSkin);
 
-		camOriginalSize = CGameController.Instance().CalculateCamOthoSize();
+		camOriginalSize = CGameController.Instance().CalculateCamOrthoSize();
 		camOriginalPos = Camera.main.transform.position;
 
 		UpdateCubeOffsets();
@@ -68,10 +68,10 @@ public class CCube : MonoBehaviour{
 	bool onMovePlat = false;
 
 	private void UpdateCubeOffsets(){
-		int cono = PersistentSingleton<CLogicController>.Instance.playerData.selectedChar;
+		int selectedChar = PersistentSingleton<CLogicController>.Instance.playerData.selectedChar;
 		bool hasEye = true;
 		Vector2 bOff = new Vector2(0,0);
-		switch (cono) {
+		switch (selectedChar) {
 		case 3:
 			hasEye = false;
 			bOff = new Vector2(0.016f, -0.031f);
@@ -200,7 +200,6 @@ public class CCube : MonoBehaviour{
 			}
 		}
 
-		SpriteRenderer helmetRenderer = helmet.GetComponent<SpriteRenderer>();
 		if (helmetProtectionNum > 0){
 			helmet.gameObject.SetActive(true);
 		}else{
@@ -276,24 +275,24 @@ public class CCube : MonoBehaviour{
 
 	public bool OnFloor(){
 		int rayNum = 5;
-		var eBounds2 = collider2d.bounds;
-		float rayDis = (eBounds2.extents.x*2) / (rayNum-1);
+		var bounds = collider2d.bounds;
+		float rayDis = (bounds.extents.x*2) / (rayNum-1);
 
 		float rayLength = 0.2f;
-		Transform font = null;
+		Transform ground = null;
 		for (int i = 0; i < rayNum; i++)
 		{
-			Vector2 tempPoint = eBounds2.min;
+			Vector2 tempPoint = bounds.min;
 			tempPoint.x += i*rayDis;
-			RaycastHit2D hit1 =Physics2D.Raycast(tempPoint, -Vector2.up, rayLength, canJumpMask.value);
+			RaycastHit2D hit =Physics2D.Raycast(tempPoint, -Vector2.up, rayLength, canJumpMask.value);
 
-			if (hit1.collider != null){
-				font = hit1.transform;
+			if (hit.collider != null){
+				ground = hit.transform;
 				break;
 			}
 		}
 		
-		if (font){
+		if (ground){
 			return true;
 		}
 		return false;
@@ -305,24 +304,24 @@ public class CCube : MonoBehaviour{
 		}
 		
 		int rayNum = 5;
-		var eBounds2 = collider2d.bounds;
-		float rayDis = (eBounds2.extents.x*2) / (rayNum-1);
+		var bounds = collider2d.bounds;
+		float rayDis = (bounds.extents.x*2) / (rayNum-1);
 
 		float rayLength = 0.2f;
-		Transform font = null;
+		Transform ground = null;
 		for (int i = 0; i < rayNum; i++)
 		{
-			Vector2 tempPoint = eBounds2.min;
+			Vector2 tempPoint = bounds.min;
 			tempPoint.x += i*rayDis;
-			RaycastHit2D hit1 =Physics2D.Raycast(tempPoint, -Vector2.up, rayLength,canJumpMask.value);
+			RaycastHit2D hit =Physics2D.Raycast(tempPoint, -Vector2.up, rayLength,canJumpMask.value);
 			
-			if (hit1.collider != null){
-				font = hit1.transform;
+			if (hit.collider != null){
+				ground = hit.transform;
 				break;
 			}
 		}
 		
-		if (font){
+		if (ground){
 			currentJumpTime = 0;
 		}
 		if (currentJumpTime < 2){
@@ -441,15 +440,12 @@ public class CCube : MonoBehaviour{
 		
 		currentJumpTime++;
 		
-		Vector2 jumpForce = new Vector2(0,233f * rigidBody.gravityScale);
-		float sign = rigidBody.velocity.x > 0 ? 1 : -1;
-		sign = -1;
 		rigidBody.MoveRotation(0);
 		
 		rigidBody.velocity = new Vector2(0.0f, CGameController.Instance().v_cubeJumpSpeed);
 	}
-	public void ChangeSpeedX(float t){
-		_speedX = Mathf.Abs(t) > 0.2f ? t : 0;
+	public void ChangeSpeedX(float speedX){
+		_speedX = Mathf.Abs(speedX) > 0.2f ? speedX : 0;
 	}
 
 	public void RandomBounce(){
@@ -508,7 +504,7 @@ public class CCube : MonoBehaviour{
 			CGameController.Instance().noDangersCounter = 0.2f;
 			ROHelper.PlayClipAtPoint(PersistentSingleton<CLogicController>.Instance.uiController.GetComponent<CAudioManager>().lostHelmet,transform.position,1);
 			Transform helmetFrag = Instantiate(brokenHelmetPrefab,transform.position,Quaternion.identity) as Transform;
-			Rigidbody2D rigi = helmetFrag.GetComponent<Rigidbody2D>();
+			Rigidbody2D helmetBody = helmetFrag.GetComponent<Rigidbody2D>();
 			int index = Random.Range(0,2);
 			if (index == 0){
 				index = -1;
@@ -517,8 +513,8 @@ public class CCube : MonoBehaviour{
 			}
 			
 			Vector2 force = new Vector2(1000*index,0);
-			rigi.AddForce(force);
-			rigi.AddTorque(20*index);
+			helmetBody.AddForce(force);
+			helmetBody.AddTorque(20*index);
 		}
 	}
 

@@ -13,7 +13,7 @@ public class CDeadFollow : MonoBehaviour {
 	int lastScore = 0;
 
 	float timer = 0.0f;
-	float tarDur = 0.5f;
+	float targetDuration = 0.5f;
 	
 	// Use this for initialization
 	void Start () {
@@ -32,14 +32,13 @@ public class CDeadFollow : MonoBehaviour {
 		}
 
 		if (CGameController.Instance().state == "game" && !isGoingDown){
-			CCube cube = CGameController.Instance().cube;
-			int name = CGameController.Instance().gameScore;
-			if (name - lastScore < 2){
+			int score = CGameController.Instance().gameScore;
+			if (score - lastScore < 2){
 				timer += Time.deltaTime;
-				if (timer >= tarDur){
+				if (timer >= targetDuration){
 					timer = 0.0f;
-					Bounds eBounds = ROHelper.ViewPortInCamWorldBounds(Camera.main);
-					float y = eBounds.min.y - 5;
+					Bounds viewBounds = ROHelper.ViewPortInCamWorldBounds(Camera.main);
+					float y = viewBounds.min.y - 5;
 					if (y > transform.position.y){
 						ROHelper.SetTransformPositionY(transform,y);
 					}
@@ -47,14 +46,14 @@ public class CDeadFollow : MonoBehaviour {
 			}else{
 				timer = 0.0f;
 			}
-			lastScore = name;
+			lastScore = score;
 		}else{
 			timer = 0.0f;
 		}
 		
-		var eBounds2 = GetComponent<BoxCollider2D>().bounds;
-		if (eBounds2.max.y < CGameController.Instance().removeBelowY){
-			float dis = CGameController.Instance().removeBelowY - eBounds2.max.y;
+		var bounds = GetComponent<BoxCollider2D>().bounds;
+		if (bounds.max.y < CGameController.Instance().removeBelowY){
+			float dis = CGameController.Instance().removeBelowY - bounds.max.y;
 			
 			Vector3 temPos = transform.position;
 			temPos.y += dis;
@@ -63,12 +62,8 @@ public class CDeadFollow : MonoBehaviour {
 		
 		if (isFollowing && CGameController.Instance().state != "over")
 		{
-			Vector3 mNewPosition = CGameController.Instance().cube.transform.position;
-			mNewPosition.x = transform.position.x;
-			mNewPosition.z = transform.position.z;
 			
 			#region old_code
-			Vector3 dirNewPosition = new Vector3(0,speedY,0);
 			
 			Vector3 temPos = transform.position;
 			if (slowDownTimer <= 0.0f){

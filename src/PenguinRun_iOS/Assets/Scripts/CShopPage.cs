@@ -28,7 +28,7 @@ public class CShopPage : MonoBehaviour {
         {0,200,300,400,300,
         400,600,600,800,-1,
         -1,2000,-1,2600,3000,3000,3000,-1,-1,600,2600,1200};
-    public static int[] xxcharCoins=
+    public static int[] showingCharCoins=
         {0,200,200,300,300,400,600,600,600,1000,1000
             ,1500,1500,2000,2000,3000,5000,4000,-1,-1,-1,-1,};
     public static List<int> showingSequence=new List<int>(){0,1,19,2,4,3,8,6,
@@ -138,7 +138,7 @@ public class CShopPage : MonoBehaviour {
             
             name.text+=": ";
             if(!isUnlocked
-                &&xxcharCoins[ix]!=-1
+                &&showingCharCoins[ix]!=-1
                 &&!PersistentSingleton<CLogicController>.Instance.playerData.charHasShownInGameover.Contains(currentIndex))
             {
                 name.text+="????";
@@ -168,16 +168,16 @@ public class CShopPage : MonoBehaviour {
             confirmBuyButton.interactable=true;
             buyButtonIconImage.enabled=true;
             
-            string idstr=charNames[currentIndex];
+            string productId=charNames[currentIndex];
             int price=charCoins[newIndex];
-            price=xxcharCoins[ix];
+            price=showingCharCoins[ix];
             if(price<0)
             {
-                UM_InAppProduct product2=SA_Singleton<UM_InAppPurchaseManager>.instance.GetProductById(idstr);
+                UM_InAppProduct product=SA_Singleton<UM_InAppPurchaseManager>.instance.GetProductById(productId);
             
-                if(product2!=null)
+                if(product!=null)
                 {
-                    buyButtonText.text=product2.LocalizedPrice;
+                    buyButtonText.text=product.LocalizedPrice;
                 }else
                 {
                     buyButtonText.text=Lean.LeanLocalization.GetTranslationText("$0.99");
@@ -214,7 +214,7 @@ public class CShopPage : MonoBehaviour {
         isRestoring=false;
         int price=charCoins[currentIndex];
         
-        price=xxcharCoins[showingSequence.IndexOf(currentIndex)];
+        price=showingCharCoins[showingSequence.IndexOf(currentIndex)];
         if(HasCharUnlocked(currentIndex))
         {
             PersistentSingleton<CLogicController>.Instance.playerData.selectedChar=currentIndex;
@@ -235,11 +235,11 @@ public class CShopPage : MonoBehaviour {
                 PersistentSingleton<CLogicController>.Instance.uiController.
                         GetComponent<CAudioManager>().buyDone.PlayClipAtPoint(transform.position,1f);
             }else{
-                string idstr=charNames[currentIndex];
+                string productId=charNames[currentIndex];
                 
                 loading=ROWindowsHelper.getInstance().PopLoadingWindow("");
                 UM_InAppPurchaseManager.OnPurchaseFlowFinishedAction+=this.OnPurchaseFlowFinishedAction;
-                SA_Singleton<UM_InAppPurchaseManager>.instance.Purchase(idstr);
+                SA_Singleton<UM_InAppPurchaseManager>.instance.Purchase(productId);
             }
             
             
@@ -269,9 +269,9 @@ public class CShopPage : MonoBehaviour {
     private bool HasCharUnlocked(int index)
     {
         
-        List<int> charsave=PersistentSingleton<CLogicController>.Instance.playerData.charUnlocked;
+        List<int> unlockedChars=PersistentSingleton<CLogicController>.Instance.playerData.charUnlocked;
         
-        if(charsave.Contains(index))
+        if(unlockedChars.Contains(index))
         {
             return true;
         }
@@ -307,7 +307,7 @@ public class CShopPage : MonoBehaviour {
             
             
             
-            Transform unlockCharEffect=(Transform)Instantiate(unlockPrefab);
+            Transform unlockCharEffect=Instantiate(unlockPrefab);
             unlockCharEffect.position=scrollRect.transform.parent.
                             FindChild("unlock_char_pos").position;
         }
@@ -484,19 +484,19 @@ public class CShopPage : MonoBehaviour {
     {
         showingSequence=CCube.showingSequence;
         
-        UpateCharSeq();
+        UpdateCharSeq();
         unselectedTextPos=new Vector3(buyButtonText.transform.localPosition.x,1,0);
         selectedTextPos=unselectedTextPos;
         selectedTextPos.y-=7;
         
         UpdateNoadsState();
         
-        float ratio=(float)Screen.width/(float)Screen.height;
+        float ratio=(float)Screen.width/Screen.height;
         float ratio2=0.56f;
         if(ratio>ratio2)
         {
-            float wradio=ratio2/ratio;
-            mainPanel.GetComponent<RectTransform>().localScale=new Vector3(wradio,wradio,1f);
+            float widthScale=ratio2/ratio;
+            mainPanel.GetComponent<RectTransform>().localScale=new Vector3(widthScale,widthScale,1f);
         }
         UpdateBuyOthersPrices();
         
@@ -505,16 +505,16 @@ public class CShopPage : MonoBehaviour {
     List<Transform> originalCharSeq;
     Vector3 unselectedTextPos;
     Vector3 selectedTextPos;
-    void UpateCharSeq()
+    void UpdateCharSeq()
     {
         originalCharSeq=new List<Transform>();
-        List<Vector3> originalPoss=new List<Vector3>();
+        List<Vector3> originalPositions=new List<Vector3>();
         for (int i=0;i<scrollRect.content.childCount;i++)
         {
             
             Transform trans=scrollRect.content.GetChild(i);
             originalCharSeq.Add(trans);
-            originalPoss.Add(trans.position);
+            originalPositions.Add(trans.position);
         }
         for (int i=0;i<originalCharSeq.Count;i++)
         {
@@ -524,12 +524,12 @@ public class CShopPage : MonoBehaviour {
         for (int i=0;i<showingSequence.Count;i++)
         {
             int index=showingSequence[i];
-            Vector3 pos=originalPoss[i];
+            Vector3 pos=originalPositions[i];
             originalCharSeq[index].position=pos;
             originalCharSeq[index].SetParent(scrollRect.content);
             
             if(!HasCharUnlocked(index)
-                &&xxcharCoins[showingSequence.IndexOf(index)]!=-1
+                &&showingCharCoins[showingSequence.IndexOf(index)]!=-1
                 &&!PersistentSingleton<CLogicController>.Instance.playerData.charHasShownInGameover.Contains(index))
             {
                 originalCharSeq[index].GetChild(0).GetComponent<Image>().color=Color.black;

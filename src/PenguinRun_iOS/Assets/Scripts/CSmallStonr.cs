@@ -1,18 +1,18 @@
 using UnityEngine;
 
 public class CSmallStonr : MonoBehaviour {
-    Rigidbody2D rigibody;
+    Rigidbody2D rigidBody;
     void Start () 
     {
-        rigibody=GetComponent<Rigidbody2D>();
+        rigidBody=GetComponent<Rigidbody2D>();
     }
     void Update ()
     {
         if(CGameController.Instance().cube.transform.position.y>transform.position.y
-        &&rigibody.gravityScale<0.5f)
+        &&rigidBody.gravityScale<0.5f)
         {
-            rigibody.AddForce(new Vector2(Random.Range(-0.1f,0.1f),0.15f));
-            rigibody.gravityScale=2;
+            rigidBody.AddForce(new Vector2(Random.Range(-0.1f,0.1f),0.15f));
+            rigidBody.gravityScale=2;
         }
 	}
     void OnCollisionEnter2D(Collision2D coll)

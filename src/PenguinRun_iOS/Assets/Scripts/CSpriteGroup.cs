@@ -11,14 +11,14 @@ public class CSpriteGroup : MonoBehaviour {
 	void Start () {
 	
 	}
-    public void SetGroupAlpha(float ap)
+    public void SetGroupAlpha(float groupAlpha)
     {
         
         foreach(SpriteRenderer sprite in this.GetComponentsInChildren<SpriteRenderer>())
         {
-            Color px=sprite.color;
-            px.a=ap;
-            sprite.color=px;
+            Color color=sprite.color;
+            color.a=groupAlpha;
+            sprite.color=color;
         }
     }
 	// Update is called once per frame
