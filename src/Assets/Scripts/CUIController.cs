@@ -7,7 +7,6 @@ using Vungle;
 using System.Collections.Generic;
 using System;
 using Lean;
-using Co.Zalrelix.Overrun;
 using Heyzap;
 
 public partial class CUIController : MonoBehaviour
