@@ -7,10 +7,10 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace PenguinRun.Tests {
-	// The rules the jobs of ../shared/JOBS.md rest on, one class a group, played through the example's scenes.
+	// The rules the game's play rests on, one class a group, played through the example's scenes.
 
 	public class CoinMultiplierRules : Play {
-		// EatCoin: one coin touched in a run adds 1 or 3 by the character's skill (2: JobTests.Job15); the word above it says so.
+		// EatCoin: one coin touched in a run adds 1 or 3 by the character's skill (2: GameTests.TheSelectedCharactersSkinAndSkillRuleTheRun); the word above it says so.
 		[Theory]
 		[InlineData(0, 1, null)]   // Cube: no skill
 		[InlineData(12, 3, "x3")]  // Spider: TRIPLE_COINS

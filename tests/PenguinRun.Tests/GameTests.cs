@@ -6,10 +6,10 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace PenguinRun.Tests {
-	// One short test a job of ../shared/JOBS.md, played through the example's scenes.
-	public class JobTests : Play {
+	// One short test for each thing the game offers its player, played through the example's scenes.
+	public class GameTests : Play {
 		[Fact]
-		public void Job01_LaunchCountsLoadingThenOpensTheGameScene() {
+		public void LaunchCountsLoadingThenOpensTheGameScene() {
 			Scenes.Start(prefs);
 			EngineHost.RunFrames(30);
 			int early = Percent();
@@ -21,7 +21,7 @@ namespace PenguinRun.Tests {
 		static int Percent() { return int.Parse(Text("Canvas/Text").Replace("LOADING...", "").TrimEnd('%')); }
 
 		[Fact]
-		public void Job02_FirstLaunchHidesTheMenusAndSetsTheGiftTimer_ARestartShowsTheSavedCoins() {
+		public void FirstLaunchHidesTheMenusAndSetsTheGiftTimer_ARestartShowsTheSavedCoins() {
 			Launch();
 			foreach (var b in new[] { "Information", "Settings", "CoinsNum", "ShopButton" }) Assert.False(Shown("UI/StartPage/" + b));
 			Assert.InRange(Data.nextGiftTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 290, 300);
@@ -36,7 +36,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job03_PlayShowsTheMangaThenAFreshRunWithMusicAndTheTutorialRope() {
+		public void PlayShowsTheMangaThenAFreshRunWithMusicAndTheTutorialRope() {
 			Launch();
 			Click("UI/StartPage/ButtonSquareWhite");
 			Assert.True(Shown("UI/Manga"));
@@ -49,7 +49,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job04_TheRopeBoostsTheFloorStartsTheGameTheCubeJumpsSteersAndScores() {
+		public void TheRopeBoostsTheFloorStartsTheGameTheCubeJumpsSteersAndScores() {
 			Launch();
 			Data.showManga = true;
 			Click("UI/StartPage/ButtonSquareWhite");
@@ -73,7 +73,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job05_ACoinAddsOne_ThreeCheeseGiveTheBigJumpThatFliesUp() {
+		public void ACoinAddsOne_ThreeCheeseGiveTheBigJumpThatFliesUp() {
 			Launch();
 			StartRun();
 			int coins = Data.coins;
@@ -92,7 +92,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job06_HelmetBlocksAHit_RocketFliesUp_BlackHoleLeadsToTheHackerLevelAndBack() {
+		public void HelmetBlocksAHit_RocketFliesUp_BlackHoleLeadsToTheHackerLevelAndBack() {
 			Launch();
 			StartRun();
 			Put(Game.helmetPrefab);
@@ -118,7 +118,7 @@ namespace PenguinRun.Tests {
 		static void Put(Transform item) { UnityEngine.Object.Instantiate(item, Game.cube.transform.position, Quaternion.identity); Frames(1); }
 
 		[Fact]
-		public void Job07_ADeadLightsWaterColumnEndsTheRun() {
+		public void ADeadLightsWaterColumnEndsTheRun() {
 			Launch();
 			StartRun();
 			Frames(600);
@@ -132,7 +132,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job08_TheReviveMenuCountsDownAndPaying100CoinsRevives() {
+		public void TheReviveMenuCountsDownAndPaying100CoinsRevives() {
 			Launch();
 			StartRun();
 			Data.coins = 150;
@@ -152,7 +152,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job09_GameOverShowsScoreBestAndCoins_TheBestIsSaved() {
+		public void GameOverShowsScoreBestAndCoins_TheBestIsSaved() {
 			Launch();
 			StartRun();
 			int score = Game.gameScore, coins = Data.coins;
@@ -168,7 +168,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job10_ShopBuysWithCoinsOrSaysNotEnough_StorePurchasesFail() {
+		public void ShopBuysWithCoinsOrSaysNotEnough_StorePurchasesFail() {
 			LaunchAgain();
 			Click("UI/StartPage/ShopButton");
 			Send("UI/ShopPage", "REC_ScrollRectChangeToIndex", 1);
@@ -188,7 +188,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job11_TheGiftButtonOpensTheGiftPageThatAwardsCoins() {
+		public void TheGiftButtonOpensTheGiftPageThatAwardsCoins() {
 			LaunchAgain();
 			Assert.False(Shown("UI/StartPage/GiftButtonLayer/GiftButton"));
 			Data.nextGiftTime = 1;
@@ -202,7 +202,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job12_SoundAndMusicToggles_PauseAndContinue() {
+		public void SoundAndMusicToggles_PauseAndContinue() {
 			LaunchAgain();
 			Click("UI/StartPage/Settings");
 			Click("UI/SettingsMenu/SoundButton");
@@ -222,7 +222,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job13_AChineseSystemGetsChineseTextsImagesAndNames() {
+		public void AChineseSystemGetsChineseTextsImagesAndNames() {
 			LaunchAgain(SystemLanguage.Chinese);
 			Assert.Equal("title_cn", Find("UI/StartPage/Image").GetComponent<Image>().sprite.name);
 			Click("UI/StartPage/ShopButton");
@@ -234,7 +234,7 @@ namespace PenguinRun.Tests {
 		}
 
 		[Fact]
-		public void Job14_EscapeAsksToQuit_CancelStays_OkQuits() {
+		public void EscapeAsksToQuit_CancelStays_OkQuits() {
 			Launch();
 			Escape();
 			Assert.Equal("Quit Penguin Run?", Confirm);
@@ -248,7 +248,7 @@ namespace PenguinRun.Tests {
 		static void Escape() { EngineHost.SetKey(KeyCode.Escape, true); Frames(1); EngineHost.SetKey(KeyCode.Escape, false); }
 
 		[Fact]
-		public void Job15_TheSelectedCharactersSkinAndSkillRuleTheRun() {
+		public void TheSelectedCharactersSkinAndSkillRuleTheRun() {
 			Launch();
 			StartRunAs(15);
 			Assert.Equal("character16", Game.cube.myBody.GetComponent<SkeletonAnimation>().skeleton.SkinName);
