@@ -20,9 +20,9 @@ public class CReplaceWithObject : MonoBehaviour {
     public void DoTheReplace(string replaceState) {
         int index = ContainsState(replaceState);
         if (index != -1) { 
-            Transform go = replaces[index].tff;
+            Transform replacement = replaces[index].tff;
         
-            Transform newPlatform = Instantiate(go, transform.position, Quaternion.identity) as Transform;
+            Transform newPlatform = Instantiate(replacement, transform.position, Quaternion.identity) as Transform;
             newPlatform.parent = transform.parent;
             Destroy(gameObject);
         }
